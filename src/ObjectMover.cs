@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 // Object mover
 public class ObjectMover : MonoBehaviour 
