@@ -198,8 +198,8 @@ public class GameManager : MonoBehaviour
     public void OnHelpButtonClick(Transform objTransform)
     {
         isPlayAnim = false;
-        MenuChange(startScreenRef, instructionAnimScreen);
         StopAllCoroutines();
+        MenuChange(startScreenRef, instructionAnimScreen);
         StartCoroutine(instructionAnim(5));
     }
 
