@@ -76,6 +76,10 @@ public class ObjectMover : MonoBehaviour
     }
     void OnDragEnd()
     {
+        if (mouseDown)
+        {
+            currentObject.fixPosition(initPos);
+        }
         mouseDown = false;
     }
 

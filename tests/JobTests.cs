@@ -70,6 +70,19 @@ public class JobTests : SceneTest
     }
 
     [Fact]
+    public void AMouseDragSnapsToTheGridFromWhereItStarted()
+    {
+        Start();
+        Run("click Play", "click 1");
+        Assert.Contains("MainBox (6.15, 12.3)", Run("mouse MainBox 2.5 0"));
+        Assert.Contains("MainBox (6.15, 12.3)", Run("mouse MainBox 1.5 0"));
+        Run("mouse Background 5 0");
+        Assert.Equal(10.25f, At("Background").x, 3);
+        Assert.Equal(6.15f, At("MainBox").x, 3);
+        Assert.Equal(10.25f, At("A").y, 3);
+    }
+
+    [Fact]
     public void UndoPutsTheLastMovedBlockBack()
     {
         Start();
