@@ -52,10 +52,35 @@ public class Socials : MonoBehaviour {
     {
         Debug.Log("Here");
         yield return new WaitForEndOfFrame();
+        destination = System.IO.Path.Combine(Application.persistentDataPath, "screenshot.png");
+        ScreenCapture.CaptureScreenshot(destination);
     }
 
 
     public void ShareScreenShot()
     {
+        if (!isProcessing)
+        {
+            StartCoroutine(ShareIntent());
+        }
+    }
+
+    IEnumerator ShareIntent()
+    {
+        isProcessing = true;
+        if (String.IsNullOrEmpty(destination))
+        {
+            yield return StartCoroutine(SaveScreenshot());
+        }
+        AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
+        AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent");
+        intent.Call<AndroidJavaObject>("setAction", "android.intent.action.SEND");
+        intent.Call<AndroidJavaObject>("setType", "image/png");
+        AndroidJavaObject uri = new AndroidJavaClass("android.net.Uri").CallStatic<AndroidJavaObject>("parse", "file://" + destination);
+        intent.Call<AndroidJavaObject>("putExtra", "android.intent.extra.STREAM", uri);
+        AndroidJavaObject chooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intent, "Share");
+        AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+        activity.Call("startActivity", chooser);
+        isProcessing = false;
     }
 }

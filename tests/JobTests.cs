@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -160,6 +161,20 @@ public class JobTests : SceneTest
         FinishLevel1(2);
         Assert.Contains("screens: LevelComplete RateLevel\n", Run("click Rate"));
         Assert.False(GameObject.Find("Next"));
+    }
+
+    [Fact]
+    public void ShareSendsTheSnapshotSavedWhenALevelAppears()
+    {
+        Start();
+        Run("click Play", "click 1");
+        string saved = Socials.instance.destination;
+        Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(saved).Take(4));
+        Assert.Contains("open: \n", Run("click Back", "click Home", "click Like"));
+        string shown = Run("click Share");
+        Assert.Single(Regex.Matches(shown, "setAction\\(android.intent.action.SEND\\)"));
+        Assert.Contains("putExtra(android.intent.extra.STREAM, android.net.Uri.parse(file://" + saved + "))", shown);
+        Assert.Contains("startActivity(", shown);
     }
 
     [Fact]
