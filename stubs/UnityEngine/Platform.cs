@@ -81,10 +81,10 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
-        public static int GetInt(string key, int defaultValue = 0)
+        public static int GetInt(string key)
         {
             int value;
-            return Values.TryGetValue(key, out value) ? value : defaultValue;
+            return Values.TryGetValue(key, out value) ? value : 0;
         }
 
         public static void SetInt(string key, int value)
