@@ -197,8 +197,8 @@ public class DragableObject : MonoBehaviour
     //Horizontal snaping
     void SnapHorizontal(float xDiff)
     {
-        // Negative remainders of -2 or less round outward. Between -2 and 0 the else branch
-        // subtracts the negative value, which pulls the block back toward the start.
+        // Negative remainders past half a step round outward. The others are subtracted, which
+        // pulls the block back toward the start.
         if (xDiff < -2f)
         {
             if (Mathf.Abs(xDiff) > horizontalMoveThreshold / 2)
@@ -207,7 +207,7 @@ public class DragableObject : MonoBehaviour
             }
             else
             {
-                transform.position = new Vector3(transform.position.x + (xDiff), transform.position.y, transform.position.z);
+                transform.position = new Vector3(transform.position.x - (xDiff), transform.position.y, transform.position.z);
             }
         }
         else
@@ -233,7 +233,7 @@ public class DragableObject : MonoBehaviour
             }
             else
             {
-                transform.position = new Vector3(transform.position.x, transform.position.y + (yDiff), transform.position.z);
+                transform.position = new Vector3(transform.position.x, transform.position.y - (yDiff), transform.position.z);
             }
         }
         else

@@ -55,7 +55,6 @@ public class LevelManager : MonoBehaviour
             Levels[i].transform.FindChild("Lock").gameObject.SetActive(false);
             Levels[i].transform.FindChild("Text").gameObject.SetActive(true);
             Levels[i].GetComponent<BoxCollider>().enabled = true;
-            StartCoroutine(ReklamiGoster());
         }
     }
     public void OnNewLevelComplete(string LevelCompletedName)

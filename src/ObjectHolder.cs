@@ -23,6 +23,7 @@ public class ObjectHolder : MonoBehaviour
     public void setCurrentObject(GameObject thisObject)
     {
         currentObject = thisObject;
+        depth = getPosition().z;
 
         initMousePos = Input.mousePosition;
         // Offset from the pointer to the block centre along the drag axis, so the block keeps its
@@ -162,7 +163,12 @@ public class ObjectHolder : MonoBehaviour
 
     private void MoveHorizontal(float xDiff)
     {
-        // Past half a step rounds up to the next grid point, otherwise it rounds down.
+        // Past half a step rounds up to the next grid point, otherwise it rounds down. A negative
+        // remainder is first measured from the grid point below.
+        if (xDiff < 0)
+        {
+            xDiff += moveStepThresholdHorizontal;
+        }
         if (xDiff > moveStepThresholdHorizontal / 2)
         {
             currentObject.transform.position = new Vector3(currentObject.transform.position.x + (moveStepThresholdHorizontal - xDiff), currentObject.transform.position.y, depth);
@@ -175,6 +181,10 @@ public class ObjectHolder : MonoBehaviour
 
     private void MoveVertical(float yDiff)
     {
+        if (yDiff < 0)
+        {
+            yDiff += moveStepThresholdVertical;
+        }
         if (yDiff > moveStepThresholdVertical / 2)
         {
             currentObject.transform.position = new Vector3(currentObject.transform.position.x, currentObject.transform.position.y + (moveStepThresholdVertical - yDiff), depth);

@@ -27,6 +27,7 @@ public class Review : MonoBehaviour {
         }
         Contact.SetActive(true);
         Rate.SetActive(false);
+        LastName = null;
     }
 
     void TouchedOnStar(string name)

@@ -38,6 +38,7 @@ public class TouchManager : MonoBehaviour
             if(currentDragableObject != null)
             {
                 currentDragableObject.OnTouch(false);
+                currentDragableObject = null;
             }
             isTouched = false;
         }

@@ -81,6 +81,7 @@ public class JobTests : SceneTest
         Assert.Equal(10.25f, At("Background").x, 3);
         Assert.Equal(6.15f, At("MainBox").x, 3);
         Assert.Equal(10.25f, At("A").y, 3);
+        Assert.Contains("MainBox (2.05, 12.3)", Run("mouse MainBox -3 0"));
     }
 
     [Fact]
