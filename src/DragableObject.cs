@@ -29,7 +29,7 @@ public class DragableObject : MonoBehaviour
     /// Grid pitch of one cell; snapping rounds the dragged distance to a multiple of this.
     /// </summary>
     float horizontalMoveThreshold = 4.1f;
-    float veticalMoveThreshold = 4.1f;
+    float verticalMoveThreshold = 4.1f;
 
     // Use this for initialization
     void Start()
@@ -181,7 +181,7 @@ public class DragableObject : MonoBehaviour
         }
         else
         {
-            float yDiff = (transform.position.y - initPosition.y) % veticalMoveThreshold;
+            float yDiff = (transform.position.y - initPosition.y) % verticalMoveThreshold;
             SnapVertical(yDiff);
             if (Mathf.Abs(transform.position.y - initPosition.y) > 4f)
             {
@@ -227,9 +227,9 @@ public class DragableObject : MonoBehaviour
     {
         if (yDiff < -2f)
         {
-            if (Mathf.Abs(yDiff) > veticalMoveThreshold / 2)
+            if (Mathf.Abs(yDiff) > verticalMoveThreshold / 2)
             {
-                transform.position = new Vector3(transform.position.x, transform.position.y - (veticalMoveThreshold - Mathf.Abs(yDiff)), transform.position.z);
+                transform.position = new Vector3(transform.position.x, transform.position.y - (verticalMoveThreshold - Mathf.Abs(yDiff)), transform.position.z);
             }
             else
             {
@@ -238,9 +238,9 @@ public class DragableObject : MonoBehaviour
         }
         else
         {
-            if (yDiff > (veticalMoveThreshold / 2))
+            if (yDiff > (verticalMoveThreshold / 2))
             {
-                transform.position = new Vector3(transform.position.x, transform.position.y + (veticalMoveThreshold - yDiff), transform.position.z);
+                transform.position = new Vector3(transform.position.x, transform.position.y + (verticalMoveThreshold - yDiff), transform.position.z);
             }
             else
             {

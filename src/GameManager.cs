@@ -54,9 +54,6 @@ public class GameManager : MonoBehaviour
 
     public Transform SoundButton;
 
-    /// <summary>
-    /// The move history for undo; each entry is the moved block and where it was before the drag.
-    /// </summary>
     int[] levelMovesStars = new int[24];
 
     public delegate void ResetGameLevel();
@@ -66,7 +63,10 @@ public class GameManager : MonoBehaviour
 
     public static event ResetGameLevel resetLevel;
 
-    public static System.Collections.IList instaceObjectHandler = new System.Collections.ArrayList();
+    /// <summary>
+    /// The move history for undo; each entry is the moved block and where it was before the drag.
+    /// </summary>
+    public static System.Collections.IList moveHistory = new System.Collections.ArrayList();
 
     /// <summary>
     /// Target move counts indexed by level from 0; there must be at least as many entries as
@@ -268,40 +268,40 @@ public class GameManager : MonoBehaviour
         audioSource.PlayOneShot(gameCompleteClip);
         MenuChange(gamePlayScreen, levelCompleteScreen);
 
-        int moveMadeCount = 0;
-        if (instaceObjectHandler.Count <= bestMove[currentLoadedLevel] + 1)
+        int starCount = 0;
+        if (moveHistory.Count <= bestMove[currentLoadedLevel] + 1)
         {
             StartCoroutine(generateStars(0.2f, 3));
             completeSpriteLable.SetSprite("awesome");
-            moveMadeCount = 3;
+            starCount = 3;
         }
-        else if (instaceObjectHandler.Count <= bestMove[currentLoadedLevel] + 3)
+        else if (moveHistory.Count <= bestMove[currentLoadedLevel] + 3)
         {
             StartCoroutine(generateStars(0.2f, 2));
             completeSpriteLable.SetSprite("great");
-            moveMadeCount = 2;
+            starCount = 2;
         }
         else
         {
             StartCoroutine(generateStars(0.2f, 1));
             completeSpriteLable.SetSprite("good");
-            moveMadeCount = 1;
+            starCount = 1;
 
         }
         // Only a better star count overwrites the stored one for this level.
         if (PlayerPrefs.HasKey("TAG_UNBLOCKCAR_LEVELMOVES_FOR" + currentLoadedLevel))
         {
             int val = PlayerPrefs.GetInt("TAG_UNBLOCKCAR_LEVELMOVES_FOR" + currentLoadedLevel);
-            if (moveMadeCount > val)
+            if (starCount > val)
             {
 
-                PlayerPrefs.SetInt("TAG_UNBLOCKCAR_LEVELMOVES_FOR" + currentLoadedLevel, moveMadeCount);
+                PlayerPrefs.SetInt("TAG_UNBLOCKCAR_LEVELMOVES_FOR" + currentLoadedLevel, starCount);
             }
         }
         else
         {
 
-            PlayerPrefs.SetInt("TAG_UNBLOCKCAR_LEVELMOVES_FOR" + currentLoadedLevel, moveMadeCount);
+            PlayerPrefs.SetInt("TAG_UNBLOCKCAR_LEVELMOVES_FOR" + currentLoadedLevel, starCount);
         }
         return true;
 
@@ -309,8 +309,8 @@ public class GameManager : MonoBehaviour
 
     public void ObjectMotionCapture(Transform currTransform, Vector3 pos)
     {
-        instaceObjectHandler.Add(new ObjectHandler(currTransform, pos));
-        levelMovesTextMesh.text = "Move-" + instaceObjectHandler.Count;
+        moveHistory.Add(new ObjectHandler(currTransform, pos));
+        levelMovesTextMesh.text = "Move-" + moveHistory.Count;
     }
 
     public void OnLevelSelect(Transform obj)
@@ -348,22 +348,22 @@ public class GameManager : MonoBehaviour
 
     public void UndoMethod(Transform obj)
     {
-        if (instaceObjectHandler.Count > 0)
+        if (moveHistory.Count > 0)
         {
 
             // Takes the last recorded move and puts its block back where it was before that drag.
-            Transform currtransform = new ObjectHandler(instaceObjectHandler[instaceObjectHandler.Count - 1] as ObjectHandler).boxObject;
+            Transform currtransform = new ObjectHandler(moveHistory[moveHistory.Count - 1] as ObjectHandler).boxObject;
 
-            currtransform.position = new ObjectHandler(instaceObjectHandler[instaceObjectHandler.Count - 1] as ObjectHandler).position;
-            instaceObjectHandler.RemoveAt(instaceObjectHandler.Count - 1);
-            levelMovesTextMesh.text = "Move-" + instaceObjectHandler.Count;
+            currtransform.position = new ObjectHandler(moveHistory[moveHistory.Count - 1] as ObjectHandler).position;
+            moveHistory.RemoveAt(moveHistory.Count - 1);
+            levelMovesTextMesh.text = "Move-" + moveHistory.Count;
         }
 
     }
 
     public int GetCurrentLevelMoves()
     {
-        return instaceObjectHandler.Count - 1;
+        return moveHistory.Count - 1;
     }
 
     public void OnBackButtonClick(Transform obj)
@@ -388,7 +388,7 @@ public class GameManager : MonoBehaviour
         UnloadLevel();
         LoadLevel(currentLoadedLevel);
 
-        levelMovesTextMesh.text = "Move-" + instaceObjectHandler.Count;
+        levelMovesTextMesh.text = "Move-" + moveHistory.Count;
     }
 
     bool LoadNextLevel()
@@ -422,7 +422,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void LoadLevel(int levelNumber)
     {
-        instaceObjectHandler.Clear();
+        moveHistory.Clear();
         currentLoadedLevel = levelNumber;
         levels[levelNumber].gameObject.SetActive(true);
         gamePlayScreen.SetActive(true);

@@ -12,7 +12,7 @@ public class ObjectHolder : MonoBehaviour
     private float moveStepThresholdVertical;
     private Vector3 initMousePos;
     private Vector3 prevMousePos;
-    private float diffrence;
+    private float difference;
 
     public ObjectHolder()
     {
@@ -31,11 +31,11 @@ public class ObjectHolder : MonoBehaviour
         // the block at 3.0.
         if (currentObject.CompareTag("Horizontal"))
         {
-            diffrence = Camera.main.ScreenToWorldPoint(initMousePos).x - getPosition().x;
+            difference = Camera.main.ScreenToWorldPoint(initMousePos).x - getPosition().x;
         }
         else
         {
-            diffrence = Camera.main.ScreenToWorldPoint(initMousePos).y - getPosition().y;
+            difference = Camera.main.ScreenToWorldPoint(initMousePos).y - getPosition().y;
         }
 
         // Zero means "no earlier sample", so the first moveObject after a grab only records the
@@ -118,13 +118,13 @@ public class ObjectHolder : MonoBehaviour
                 // Locks the other axis to the block's current value so it stays in its row or
                 // column.
                 touchWorldPos.y = getPosition().y;
-                touchWorldPos.x = touchWorldPos.x - diffrence;
+                touchWorldPos.x = touchWorldPos.x - difference;
 
             }
             else if (currentObject.transform.CompareTag("Vertical"))
             {
                 touchWorldPos.x = getPosition().x;
-                touchWorldPos.y = touchWorldPos.y - diffrence;
+                touchWorldPos.y = touchWorldPos.y - difference;
             }
             touchWorldPos.z = getPosition().z;
             setPosition(touchWorldPos);

@@ -9,7 +9,7 @@ public class ObjectMover : MonoBehaviour
 	public Transform bottomExtents;
     public float depth;
 
-    private ObjectHolder currentObject;
+    private ObjectHolder objectHolder;
     private float moveStepThresholdVertical;
     private float moveStepThresholdHorizontal;
     private Transform transformHit;
@@ -23,7 +23,7 @@ public class ObjectMover : MonoBehaviour
     void Start () 
 	{
         mouseDown = false;
-        currentObject = new ObjectHolder();
+        objectHolder = new ObjectHolder();
 
     }
 	
@@ -70,21 +70,21 @@ public class ObjectMover : MonoBehaviour
         if (isObjectTouched())
         {
             mouseDown = true;
-            currentObject.setCurrentObject(transformHit.gameObject);
-            initPos = currentObject.getPosition();
+            objectHolder.setCurrentObject(transformHit.gameObject);
+            initPos = objectHolder.getPosition();
         }
     }
     void OnDragEnd()
     {
         if (mouseDown)
         {
-            currentObject.fixPosition(initPos);
+            objectHolder.fixPosition(initPos);
         }
         mouseDown = false;
     }
 
     void moveObject()
     {
-        currentObject.moveObject(Input.mousePosition);
+        objectHolder.moveObject(Input.mousePosition);
     }
 }
