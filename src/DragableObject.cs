@@ -34,7 +34,7 @@ public class DragableObject : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        thisCollider = GetComponent<Collider>() as BoxCollider;
+        thisCollider = GetComponent<BoxCollider>();
         startingPosition = transform.position;
     }
 

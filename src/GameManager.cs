@@ -106,7 +106,7 @@ public class GameManager : MonoBehaviour
             reklamObjesi.Destroy();
         }
         reklamObjesi = new InterstitialAd("YOUR_AD_UNIT_ID");
-        reklamObjesi.OnAdClosed += new System.EventHandler<System.EventArgs>(YeniReklamAl);
+        reklamObjesi.OnAdClosed += YeniReklamAl;
         AdRequest newRequest = new AdRequest.Builder().Build();
         reklamObjesi.LoadAd(newRequest);
     }
@@ -352,9 +352,9 @@ public class GameManager : MonoBehaviour
         {
 
             // Takes the last recorded move and puts its block back where it was before that drag.
-            Transform currtransform = new ObjectHandler(moveHistory[moveHistory.Count - 1] as ObjectHandler).boxObject;
+            ObjectHandler lastMove = (ObjectHandler)moveHistory[moveHistory.Count - 1];
 
-            currtransform.position = new ObjectHandler(moveHistory[moveHistory.Count - 1] as ObjectHandler).position;
+            lastMove.boxObject.position = lastMove.position;
             moveHistory.RemoveAt(moveHistory.Count - 1);
             levelMovesTextMesh.text = "Move-" + moveHistory.Count;
         }
@@ -546,7 +546,7 @@ public class GameManager : MonoBehaviour
             pos.z = pos.z - 2;
             stars[i].SetSprite("stars");
             yield return new WaitForSeconds(0.01f);
-            Destroy((GameObject)Instantiate(gameCompleteParticles, stars[i].transform.position, Quaternion.identity), 2f);
+            Destroy(Instantiate(gameCompleteParticles, stars[i].transform.position, Quaternion.identity), 2f);
 
             yield return new WaitForSeconds(time);
             i++;

@@ -39,7 +39,7 @@ public class LevelManager : MonoBehaviour
             reklamObjesi.Destroy();
         }
          reklamObjesi = new InterstitialAd("YOUR_AD_UNIT_ID");
-        reklamObjesi.OnAdClosed += new System.EventHandler<System.EventArgs>(YeniReklamAl);
+        reklamObjesi.OnAdClosed += YeniReklamAl;
         AdRequest newRequest = new AdRequest.Builder().Build();
         reklamObjesi.LoadAd(newRequest);
     }
@@ -63,10 +63,8 @@ public class LevelManager : MonoBehaviour
         {
             GetComponent<AudioSource>().Play();
         }
-        var text1 = LevelCompletedName;
         // The level name must have a five-character prefix followed by its number.
-        var text2 = text1.Substring(5);
-        LevelCompleted = int.Parse(text2);
+        LevelCompleted = int.Parse(LevelCompletedName.Substring(5));
         Debug.Log("Successful");
         StartCoroutine(ReklamiGoster());
         if (LevelCompleted < Levels.Length)
